@@ -1,0 +1,9 @@
+using WELBEZA.Business.Entities;
+
+namespace WELBEZA.Interfaces
+{
+    public interface IUserDataService : IDataRepository
+    {
+        void Create(UserDevice user);
+    }
+}
