@@ -142,9 +142,6 @@ namespace WELBEZA.Stubs
                 case DbExpressionKind.Limit:
                     DbLimitExpression limit = (DbLimitExpression)e;
                     return Relation(limit.Argument) + " LIMIT " + Scalar(limit.Limit);
-                case DbExpressionKind.Sort:
-                    DbSortExpression sort = (DbSortExpression)e;
-                    return "SELECT *" + From(sort.Input) + OrderBy(sort);
                 case DbExpressionKind.Project:
                     // A Sort under a Project is merged into it, so that ORDER BY stays outermost
                     DbProjectExpression project = (DbProjectExpression)e;
@@ -158,7 +155,8 @@ namespace WELBEZA.Stubs
                 case DbExpressionKind.LeftOuterJoin:
                     DbJoinExpression join = (DbJoinExpression)e;
                     return "SELECT " + Columns(join.Left.Variable, join.Left.VariableName) + ", " + Columns(join.Right.Variable, join.Right.VariableName)
-                        + From(join.Left) + " LEFT JOIN" + From(join.Right).Substring(5) + " ON " + Scalar(join.JoinCondition);
+                        + From(join.Left) + " LEFT JOIN (" + Relation(join.Right.Expression) + ") AS " + Quote(join.Right.VariableName)
+                        + " ON " + Scalar(join.JoinCondition);
                 case DbExpressionKind.GroupBy:
                     DbGroupByExpression group = (DbGroupByExpression)e;
                     DbFunctionAggregate count = group.Aggregates.Single() as DbFunctionAggregate;
