@@ -53,6 +53,7 @@ namespace WELBEZA.Stubs
             { PrimitiveTypeKind.String, "text" },
             { PrimitiveTypeKind.DateTime, "timestamp" },
             { PrimitiveTypeKind.Time, "interval" },
+            { PrimitiveTypeKind.Guid, "uuid" },
         };
 
         private static readonly Dictionary<PrimitiveTypeKind, string> Facets = new Dictionary<PrimitiveTypeKind, string>

@@ -86,11 +86,10 @@ namespace WELBEZA.Tests
             using (CEBDBContext context = new CEBDBContext())
             {
                 context.Configuration.UseDatabaseNullSemantics = true;
-                string id = action == "CreateFI"
+                Guid id = action == "CreateFI"
                     ? context.FollowingInstruction.Single(a => a.User_SessionId == sessionId).Id
                     : context.DWINFO.Single(a => a.User_SessionId == sessionId).Id;
-                Guid generated;
-                Assert.True(Guid.TryParse(id, out generated));
+                Assert.NotEqual(Guid.Empty, id);
             }
         }
 

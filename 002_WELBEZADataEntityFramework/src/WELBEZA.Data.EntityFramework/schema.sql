@@ -9,7 +9,7 @@ CREATE TABLE dbo."UserDevices" (
 );
 
 CREATE TABLE dbo."DWINFO" (
-    "Id" text PRIMARY KEY DEFAULT gen_random_uuid()::text,
+    "Id" uuid PRIMARY KEY DEFAULT gen_random_uuid(),
     "ItemType" int4 NOT NULL,
     "QuestionNumber" int4 NOT NULL,
     "Answer" text,

@@ -7,7 +7,7 @@ namespace WELBEZA.Business.Entities
     {
         #region Properties
         [DatabaseGenerated(DatabaseGeneratedOption.Identity)]
-        public string Id { get; set; }
+        public Guid Id { get; set; }
         public int ItemType { get; set; }
         public int QuestionNumber { get; set; }
         public string Answer { get; set; }
