@@ -7,7 +7,7 @@ set -e
 cd "$(dirname "$0")"
 PG=/usr/lib/postgresql/15/bin
 DATA=${WELBEZA_PGDATA:-/tmp/welbeza-pg}
-SITE=$PWD/004_WELBEZAWebAPI/src/WELBEZA.WebAPI
+SITE=$PWD/WELBEZA.WebAPI
 RUN=$(mktemp -d)
 
 stop() {
@@ -27,7 +27,7 @@ runuser -u postgres -- $PG/pg_ctl -D "$DATA" -o "-h 127.0.0.1 -p 55432 -k /tmp" 
 trap stop EXIT INT TERM
 if [ -n "$NEW" ]; then
     createdb -h 127.0.0.1 -p 55432 -U postgres welbeza
-    psql -q -h 127.0.0.1 -p 55432 -U postgres -d welbeza -f 002_WELBEZADataEntityFramework/src/WELBEZA.Data.EntityFramework/schema.sql
+    psql -q -h 127.0.0.1 -p 55432 -U postgres -d welbeza -f WELBEZA.Data.EntityFramework/schema.sql
 fi
 
 if [ "$1" = test ]; then
