@@ -32,7 +32,7 @@ namespace WELBEZA.WebAPI.Filters
                 {
                     using (CEBDBContext contextDBService = new CEBDBContext())
                     {
-                        String requestSessionId = Convert.ToString(((string[])(object)(sessionIdValues))[0]);
+                        String requestSessionId = sessionIdValues.First();
                         if ((contextDBService.UserDevices.FirstOrDefault(u => u.SessionId.Equals(requestSessionId)) != null))
                         {
                             actionContext.Request.Headers.Add("USERSESSIONID", requestSessionId);
