@@ -38,18 +38,18 @@ namespace WELBEZA.WebAPI.WebApiControllers
         public HttpResponseMessage CreateDWINFO(HttpRequestMessage request, DWINFOAnswerViewModel viewModel)
         {
             TransactionalInformation transaction = new TransactionalInformation();
-            DWINFO dWINFO = new DWINFO();
-            dWINFO.ItemType = viewModel.ItemType;
-            dWINFO.QuestionNumber = viewModel.QuestionNumber;
-            dWINFO.Answer = (string.IsNullOrEmpty(viewModel.Answer) ? string.Empty : viewModel.Answer);
-            dWINFO.IsRight = viewModel.IsRight;
-            dWINFO.Duration = viewModel.Duration;
-            dWINFO.CreatedDate = DateTime.UtcNow;
-            dWINFO.UpdatedDate = DateTime.UtcNow;
-            dWINFO.User_SessionId = viewModel.User_SessionId;
+            DWINFO dwinfo = new DWINFO();
+            dwinfo.ItemType = viewModel.ItemType;
+            dwinfo.QuestionNumber = viewModel.QuestionNumber;
+            dwinfo.Answer = (string.IsNullOrEmpty(viewModel.Answer) ? string.Empty : viewModel.Answer);
+            dwinfo.IsRight = viewModel.IsRight;
+            dwinfo.Duration = viewModel.Duration;
+            dwinfo.CreatedDate = DateTime.UtcNow;
+            dwinfo.UpdatedDate = DateTime.UtcNow;
+            dwinfo.User_SessionId = viewModel.User_SessionId;
 
-            DWINFOBusinessService answerDataService = new DWINFOBusinessService(_answerDataService);
-            answerDataService.Create(dWINFO, out transaction);
+            DWINFOBusinessService answerService = new DWINFOBusinessService(_answerDataService);
+            answerService.Create(dwinfo, out transaction);
 
             if (!transaction.ReturnStatus)
             {
@@ -75,8 +75,8 @@ namespace WELBEZA.WebAPI.WebApiControllers
             followingInstruction.UpdatedDate = DateTime.UtcNow;
             followingInstruction.User_SessionId = viewModel.User_SessionId;
 
-            FIBusinessService answerDataService = new FIBusinessService(_FIAnswerDataService);
-            answerDataService.Create(followingInstruction, out transaction);
+            FIBusinessService answerService = new FIBusinessService(_FIAnswerDataService);
+            answerService.Create(followingInstruction, out transaction);
 
             if (!transaction.ReturnStatus)
             {

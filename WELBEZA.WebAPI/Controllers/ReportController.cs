@@ -38,7 +38,7 @@ namespace WELBEZA.WebAPI.Controllers
                             r
                         };
 
-            List<DeviceQuestion> ndeviceQuestions = query.ToList()
+            List<DeviceQuestion> deviceQuestions = query.ToList()
                 .Select(a => new DeviceQuestion()
                 {
                     DeviceType = a.userDevice.DeviceName,
@@ -56,7 +56,7 @@ namespace WELBEZA.WebAPI.Controllers
                 }).ToList();
 
 
-            ExporttoExcel(ndeviceQuestions, "DWINFO-AnswerReport.xls");
+            ExporttoExcel(deviceQuestions, "DWINFO-AnswerReport.xls");
 
             _CEBDBContext.Dispose();
             return RedirectToAction("Index");
@@ -79,7 +79,7 @@ namespace WELBEZA.WebAPI.Controllers
                             r
                         };
 
-            List<DeviceQuestion> ndeviceQuestions = query.ToList()
+            List<DeviceQuestion> deviceQuestions = query.ToList()
                 .Select(a => new DeviceQuestion()
                 {
                     DeviceType = a.userDevice.DeviceName,
@@ -97,7 +97,7 @@ namespace WELBEZA.WebAPI.Controllers
                 }).ToList();
 
 
-            ExporttoExcel(ndeviceQuestions, "FI-AnswerReport.xls");
+            ExporttoExcel(deviceQuestions, "FI-AnswerReport.xls");
 
             _CEBDBContext.Dispose();
             return RedirectToAction("Index");
